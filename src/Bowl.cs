@@ -102,8 +102,6 @@ public class Bowl : MonoBehaviour{
 
 	void OnCollisionExit(Collision collision)
 	{
-		IsGrounded = false;
-
 		// Leaving the all-axis platform brakes once and returns every rival ball to its normal
 		// axis.
 		if(collision.collider.name == "AllAxisPlatform")
@@ -115,6 +113,8 @@ public class Bowl : MonoBehaviour{
 				H.GetComponent<Hater>().ResetAxis();
 			}
 		}
+
+		IsGrounded = false;
 	}
 
 	void OnTriggerEnter(Collider col)

@@ -150,11 +150,10 @@ public class CameraController : MonoBehaviour
                             RRotate();
                         }
                     }
-
-                    // Samples are cleared only after a recognised swipe, so a short drag's samples
-                    // stay and join the next touch.
-                    touchPositions.Clear();
                 }
+
+                // Samples are cleared after every ended touch, so each swipe is measured alone.
+                touchPositions.Clear();
             }
             else
             {

@@ -41,9 +41,9 @@ public class VideoManager : MonoBehaviour
     {
         GetComponent<RectTransform>().localScale = new Vector3(1, 1, 0);
 
-        // Every PlayHint call adds another VideoPlayer and AudioSource to this object.
-        videoPlayer = gameObject.AddComponent<VideoPlayer>();
-        audioSource = gameObject.AddComponent<AudioSource>();
+        // The first PlayHint call adds the VideoPlayer and AudioSource; later calls reuse them.
+        if (videoPlayer == null) videoPlayer = gameObject.AddComponent<VideoPlayer>();
+        if (audioSource == null) audioSource = gameObject.AddComponent<AudioSource>();
 
         videoPlayer.playOnAwake = false;
         audioSource.playOnAwake = false;
@@ -52,10 +52,10 @@ public class VideoManager : MonoBehaviour
         //Source is first set to the video clip
         videoPlayer.source = VideoSource.VideoClip;
 
-        //and then to the URL
-        videoPlayer.source = VideoSource.Url;
+        //and then to the URL when no clip is assigned
+        videoPlayer.source = videoToPlay != null ? VideoSource.VideoClip : VideoSource.Url;
 
-        // While the source is Url, this address is what plays, not the clip assigned below.
+        // While the source is Url, this address is what plays.
         videoPlayer.url = "http://videos.example/html5/videos/big_buck_bunny.mp4";
 
         //We want to play via AudioSource, we set it to AudioSource
@@ -78,8 +78,6 @@ public class VideoManager : MonoBehaviour
         {
             Debug.Log("Preparing Video");
             yield return waitTime;
-            //Break out after we are prepared
-            break;
         }
         Debug.Log("Done Preparing Video");
 

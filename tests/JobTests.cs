@@ -207,10 +207,15 @@ public class JobTests : Play
     [Fact]
     public void AHintStopsTimeAndPlaysItsVideoIntoTheImage()
     {
-        string said = PressPlay(false, "click GameState HintAction 3", "click VideoManager PlayHint");
+        PressPlay(false, "click GameState HintAction 3");
+        GameObject video = Find("HintVideo");
+        VideoClip hint = new VideoClip();
+        video.GetComponent<VideoManager>().videoToPlay = hint;
+        string said = Then("click VideoManager PlayHint");
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(Vector3.one, Find("HintMenu").transform.localScale);
-        GameObject video = Find("HintVideo");
+        Assert.Equal(VideoSource.VideoClip, video.GetComponent<VideoPlayer>().source);
+        Assert.Same(hint, video.GetComponent<VideoPlayer>().clip);
         Assert.Equal(new Vector3(1, 1, 0), video.transform.localScale);
         Assert.NotNull(video.GetComponent<RawImage>().texture);
         Assert.Same(video.GetComponent<VideoPlayer>().texture, video.GetComponent<RawImage>().texture);

@@ -44,7 +44,7 @@ public class RuleTests : Play
     [Fact]
     public void AShortSwipeOrATapLeavesTheCamera()
     {
-        PressPlay(false, "swipe 100 100 100 100", "swipe 100 100 100 300");
+        PressPlay(false, "swipe 100 100 100 100", "swipe 100 100 100 300", "swipe 100 300 100 500");
         Assert.Equal(30f, Camera.main.transform.rotation.eulerAngles.y, 3);
     }
 

@@ -30,8 +30,8 @@ public class Hater : MonoBehaviour
     //Reference to the Bowl script
     private Bowl Bowl;
 
-    //Particle System Initial Positions
-    Quaternion[] AxisParticlesInitPositions;
+    //Particle System Initial Rotations
+    Quaternion[] AxisParticlesInitRotations;
 
     //Inputs - Vertical and Horizontal movements (axis), read from the Bowl
     private float VerticalAxis;
@@ -62,11 +62,11 @@ public class Hater : MonoBehaviour
 
         // Children 4 to 7 must be the axis particle systems, so the hater needs at least eight
         // children. Their world rotations are recorded here and set again every physics step.
-        AxisParticlesInitPositions = new Quaternion[4];
-        AxisParticlesInitPositions[0] = transform.GetChild(4).rotation;
-        AxisParticlesInitPositions[1] = transform.GetChild(5).rotation;
-        AxisParticlesInitPositions[2] = transform.GetChild(6).rotation;
-        AxisParticlesInitPositions[3] = transform.GetChild(7).rotation;
+        AxisParticlesInitRotations = new Quaternion[4];
+        AxisParticlesInitRotations[0] = transform.GetChild(4).rotation;
+        AxisParticlesInitRotations[1] = transform.GetChild(5).rotation;
+        AxisParticlesInitRotations[2] = transform.GetChild(6).rotation;
+        AxisParticlesInitRotations[3] = transform.GetChild(7).rotation;
 
         // Zero counts as unset. With the default of 1000, a copy of (0,0,1) and an input of 0.5
         // push with (0,0,500).
@@ -122,10 +122,10 @@ public class Hater : MonoBehaviour
 
         //Fixes the position of the particle systems so they stay in the same
         //place no matter the rotation of the hater
-        for (int i = 0; i < AxisParticlesInitPositions.Length; ++i)
+        for (int i = 0; i < AxisParticlesInitRotations.Length; ++i)
         {
             // Slot i maps to child i + 4, matching the order recorded in Start.
-            transform.GetChild(i + 4).rotation = AxisParticlesInitPositions[i];
+            transform.GetChild(i + 4).rotation = AxisParticlesInitRotations[i];
         }
     }
 

@@ -8,7 +8,7 @@ using UnityEngine.Video;
 using Xunit;
 
 /// <summary>
-/// One test for each job in ../shared/JOBS.md, J1 to J15.
+/// One test for each of the game's jobs, from the main menu to the decor.
 /// </summary>
 public class JobTests : Play
 {

@@ -49,10 +49,7 @@ public class VideoManager : MonoBehaviour
         audioSource.playOnAwake = false;
         audioSource.Pause();
 
-        //Source is first set to the video clip
-        videoPlayer.source = VideoSource.VideoClip;
-
-        //and then to the URL when no clip is assigned
+        //Source is the video clip, or the URL when no clip is assigned
         videoPlayer.source = videoToPlay != null ? VideoSource.VideoClip : VideoSource.Url;
 
         // While the source is Url, this address is what plays.
